@@ -1,0 +1,1 @@
+public delegate void OnPlayerPointsChanged(PlayerType player, int oldPoints, int newPoints);

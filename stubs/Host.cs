@@ -1,0 +1,88 @@
+// Stand-in for the Unity engine, which cannot be had here: the part of the host that Unity's
+// player loop and scene files do in the game, for a program that plays the engine.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine {
+
+  public static class Host {
+    internal sealed class Repeat {
+      public MonoBehaviour behaviour;
+      public string methodName;
+      public float next, rate;
+    }
+
+    internal static readonly List<GameObject> objects = new List<GameObject>();
+    internal static readonly List<Repeat> repeats = new List<Repeat>();
+
+    // A prefab is an asset: it stays out of the scene.
+    public static GameObject Prefab(string name) {
+      GameObject prefab = new GameObject(name);
+      objects.Remove(prefab);
+      return prefab;
+    }
+
+    // What a scene file does: sets a serialized field, whatever its access.
+    public static T Set<T>(this T target, string fieldName, object value) where T : Object {
+      target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+      return target;
+    }
+
+    // One frame: Start once before a behaviour's first Update, then FixedUpdate, Update, due
+    // InvokeRepeating calls and LateUpdate, for active objects only. With timeScale 0 neither
+    // FixedUpdate nor InvokeRepeating runs.
+    public static void Frame(float seconds) {
+      Time.deltaTime = seconds * Time.timeScale;
+      Time.time += Time.deltaTime;
+      foreach (MonoBehaviour behaviour in Behaviours(false)) {
+        behaviour.started = true;
+        Call(behaviour, "Start");
+      }
+      if (Time.timeScale > 0) {
+        Behaviours(true).ForEach(behaviour => Call(behaviour, "FixedUpdate"));
+      }
+      Behaviours(true).ForEach(behaviour => Call(behaviour, "Update"));
+      repeats.RemoveAll(repeat => !repeat.behaviour);
+      foreach (Repeat repeat in repeats.ToList()) {
+        if (Time.timeScale > 0 && repeat.behaviour && Time.time >= repeat.next) {
+          repeat.next += repeat.rate;
+          Call(repeat.behaviour, repeat.methodName);
+        }
+      }
+      Behaviours(true).ForEach(behaviour => Call(behaviour, "LateUpdate"));
+      Input.keysDown.Clear();
+    }
+
+    // Destroys the scene's objects, those created meanwhile too. With all, it also destroys what
+    // DontDestroyOnLoad kept and resets time and input, as a new start of the game does.
+    public static void Unload(bool all) {
+      GameObject next;
+      while ((next = objects.FirstOrDefault(o => all || !o.kept)) != null) {
+        Object.Destroy(next);
+      }
+      if (all) {
+        repeats.Clear();
+        Input.axes.Clear();
+        Time.time = 0;
+        Time.timeScale = 1f;
+      }
+    }
+
+    static List<MonoBehaviour> Behaviours(bool started)
+        => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>()
+            .Where(b => b.enabled && b.started == started).ToList();
+
+    // Like Unity, prints an exception thrown inside a script's callback and goes on.
+    internal static void Call(MonoBehaviour behaviour, string methodName, params object[] args) {
+      MethodInfo method = behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+          .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+      try {
+        method?.Invoke(behaviour, args);
+      } catch (TargetInvocationException e) {
+        Console.WriteLine($"Exception in {behaviour.GetType().Name}.{methodName}: {e.InnerException.GetType().Name}: {e.InnerException.Message}");
+      }
+    }
+  }
+}
