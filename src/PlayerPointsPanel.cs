@@ -12,19 +12,15 @@ public class PlayerPointsPanel : MonoBehaviour
     [SerializeField] TextMeshProUGUI mangoPointsText;
 
     public void changePlayerPoints(PlayerType player, int oldPoints, int newPoints) {
-        switch (player) {
-            case PlayerType.Blueberry:
-                blueberryPointsText.text = newPoints.ToString();
-                break;
-            case PlayerType.Strawberry:
-                strawberryPointsText.text = newPoints.ToString();
-                break;
-            case PlayerType.Matcha:
-                matchaPointsText.text = newPoints.ToString();
-                break;
-            case PlayerType.Mango:
-                mangoPointsText.text = newPoints.ToString();
-                break;
+        TextMeshProUGUI pointsText = player switch {
+            PlayerType.Blueberry => blueberryPointsText,
+            PlayerType.Strawberry => strawberryPointsText,
+            PlayerType.Matcha => matchaPointsText,
+            PlayerType.Mango => mangoPointsText,
+            _ => null
+        };
+        if (pointsText != null) {
+            pointsText.text = newPoints.ToString();
         }
     }
 }

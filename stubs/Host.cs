@@ -36,14 +36,11 @@ namespace UnityEngine {
     public static void Frame(float seconds) {
       Time.deltaTime = seconds * Time.timeScale;
       Time.time += Time.deltaTime;
-      foreach (MonoBehaviour behaviour in Behaviours(false)) {
-        behaviour.started = true;
-        Call(behaviour, "Start");
-      }
+      CallAll(false, "Start");
       if (Time.timeScale > 0) {
-        Behaviours(true).ForEach(behaviour => Call(behaviour, "FixedUpdate"));
+        CallAll(true, "FixedUpdate");
       }
-      Behaviours(true).ForEach(behaviour => Call(behaviour, "Update"));
+      CallAll(true, "Update");
       repeats.RemoveAll(repeat => !repeat.behaviour);
       foreach (Repeat repeat in repeats.ToList()) {
         if (Time.timeScale > 0 && repeat.behaviour && Time.time >= repeat.next) {
@@ -51,7 +48,7 @@ namespace UnityEngine {
           Call(repeat.behaviour, repeat.methodName);
         }
       }
-      Behaviours(true).ForEach(behaviour => Call(behaviour, "LateUpdate"));
+      CallAll(true, "LateUpdate");
       Input.keysDown.Clear();
     }
 
@@ -70,9 +67,16 @@ namespace UnityEngine {
       }
     }
 
-    static List<MonoBehaviour> Behaviours(bool started)
-        => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>()
-            .Where(b => b.enabled && b.started == started).ToList();
+    // Calls the method on the enabled behaviours of active objects that have started or not, and
+    // are not destroyed meanwhile; Start marks them started.
+    static void CallAll(bool started, string methodName) {
+      List<MonoBehaviour> behaviours = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>()
+          .Where(b => b.enabled && b.started == started).ToList();
+      foreach (MonoBehaviour behaviour in behaviours.Where(b => b)) {
+        behaviour.started = true;
+        Call(behaviour, methodName);
+      }
+    }
 
     // Like Unity, prints an exception thrown inside a script's callback and goes on.
     internal static void Call(MonoBehaviour behaviour, string methodName, params object[] args) {
