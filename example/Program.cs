@@ -39,6 +39,8 @@ void Run(int frames) {
   }
 }
 
+int Count(string name) => Object.FindObjectsByType<Transform>(FindObjectsSortMode.None).Count(t => t.name == name);
+
 GameObject Ball(string name, PlayerType owner) {
   GameObject ball = Host.Prefab(name);
   ball.tag = "Ball";
@@ -125,7 +127,7 @@ void CatchTheBall() {
   for (int i = 0; i < balls.Length; i++) {
     cups[i % 4].gameObject.SendMessage("OnTriggerEnter", balls[i].GetComponent<Collider>());
   }
-  Console.WriteLine($"sparkles left by collected mango balls: {Object.FindObjectsByType<Transform>(FindObjectsSortMode.None).Count(t => t.name == "Sparkle(Clone)")}");
+  Console.WriteLine($"sparkles left by collected mango balls: {Count("Sparkle(Clone)")}");
   Run(25);
 
   Console.WriteLine($"timer at the end: {timerText.text}");
@@ -191,7 +193,7 @@ void BubbleRun() {
     playerKiller.SendMessage("OnTriggerEnter", runners[i].GetComponent<Collider>());
     Console.WriteLine($"{players[i]} reached the player killer: places {string.Join(", ", run.leaderboard)}");
   }
-  Console.WriteLine($"killer sound played {killerSound.playCount} times; obstacles left {Object.FindObjectsByType<Obstacle>(FindObjectsSortMode.None).Length}; splashes {Object.FindObjectsByType<Transform>(FindObjectsSortMode.None).Count(t => t.name == "Splash(Clone)")}");
+  Console.WriteLine($"killer sound played {killerSound.playCount} times; obstacles left {Object.FindObjectsByType<Obstacle>(FindObjectsSortMode.None).Length}; splashes {Count("Splash(Clone)")}");
   Console.WriteLine($"result:\n{resultText.text}");
   PrintTournament();
   ui.LoadScene("EndResults"); // the result screen's button
@@ -209,9 +211,8 @@ void EndResults() {
     spawner.spawnRate = 0.5f;
   }
   Run(50);
-  Transform[] all = Object.FindObjectsByType<Transform>(FindObjectsSortMode.None);
   foreach (PlayerType player in players) {
-    Console.WriteLine($"{player}: place {MinigamesManager.singleton.getPlayerPosition(player) + 1}, {MinigamesManager.singleton.getPlayerPoints(player)} points, {all.Count(t => t.name == player + "Ball(Clone)")} balls in 5 s");
+    Console.WriteLine($"{player}: place {MinigamesManager.singleton.getPlayerPosition(player) + 1}, {MinigamesManager.singleton.getPlayerPoints(player)} points, {Count(player + "Ball(Clone)")} balls in 5 s");
   }
 }
 
