@@ -134,6 +134,7 @@ public class BubbleRun : MonoBehaviour
                 splash.transform.position = o.transform.position;
                 Destroy(o);
             }
+            enabled = false; // the obstacles are gone: no more speed steps
         }
     }
 }

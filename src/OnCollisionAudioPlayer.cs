@@ -141,8 +141,8 @@ public class OnCollisionAudioPlayer : MonoBehaviour
         }
       }
 
-    // consider the allowed tags
-      if(onlyAllowedTags != null) {
+    // consider the allowed tags; an empty list allows all
+      if((onlyAllowedTags != null) && (onlyAllowedTags.Length > 0)) {
         bool allowed = false;
         foreach(string onlyAllowedTag in onlyAllowedTags) {
           if(!string.IsNullOrEmpty(onlyAllowedTag) && onlyAllowedTag.ToUpper().Equals(upperTag)) {

@@ -65,9 +65,13 @@ public class PlayerUtility : MonoBehaviour
 
     void OnDestroy()
     {
-      // Skipped while quitting so teardown does not count as deaths; clearing player stops a
-      // second report.
-      if((player != PlayerType.None) && !_isApplicationQuitting) {
+      Application.quitting -= onApplicationQuitRequest;
+      // Teardown, while quitting or unloading the scene, counts as no death and leaves no splash;
+      // clearing player stops a second report.
+      if(_isApplicationQuitting || !gameObject.scene.isLoaded) {
+        return;
+      }
+      if(player != PlayerType.None) {
           bubbleRunManager.PlayerDied(player);
       }
       player = PlayerType.None;

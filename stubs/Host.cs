@@ -16,6 +16,7 @@ namespace UnityEngine {
 
     internal static readonly List<GameObject> objects = new List<GameObject>();
     internal static readonly List<Repeat> repeats = new List<Repeat>();
+    internal static bool unloading;
 
     // A prefab is an asset: it stays out of the scene.
     public static GameObject Prefab(string name) {
@@ -56,9 +57,11 @@ namespace UnityEngine {
     // DontDestroyOnLoad kept and resets time and input, as a new start of the game does.
     public static void Unload(bool all) {
       GameObject next;
+      unloading = true;
       while ((next = objects.FirstOrDefault(o => all || !o.kept)) != null) {
         Object.Destroy(next);
       }
+      unloading = false;
       if (all) {
         repeats.Clear();
         Input.axes.Clear();

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 
@@ -67,6 +68,7 @@ namespace UnityEngine {
     public string tag { get; set; } = "Untagged";
     public bool activeSelf { get; private set; } = true;
     public Transform transform { get; }
+    public Scene scene => new Scene { isLoaded = kept || !Host.unloading };
 
     public GameObject(string name) {
       this.name = name;

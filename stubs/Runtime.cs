@@ -40,6 +40,11 @@ namespace UnityEngine {
 
 namespace UnityEngine.SceneManagement {
 
+  // The scene of an object: not loaded any more while it unloads, unless DontDestroyOnLoad kept it.
+  public struct Scene {
+    public bool isLoaded { get; internal set; }
+  }
+
   public static class SceneManager {
     // For the host: the scene asked for last, by name or by build index, which the host builds.
     public static string requestedScene { get; private set; }

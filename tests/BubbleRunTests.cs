@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BubbleRunTests : Scenes {
@@ -83,11 +84,17 @@ public class BubbleRunTests : Scenes {
   }
 
   [Fact]
-  public void NoDeathIsReportedWhileTheApplicationQuits() {
+  public void NoDeathIsReportedWhileTheApplicationQuitsOrTheSceneUnloads() {
     PlayerUtility runner = Runner(PlayerType.Mango);
     Host.Frame(0.1f);
     Application.Quit();
     Object.Destroy(runner.gameObject);
+    Assert.Equal(0, Count("Splash(Clone)"));
+    // Matcha starts after the quit request: only the scene's unload tears it down.
+    Runner(PlayerType.Matcha);
+    Host.Frame(0.1f);
+    SceneManager.LoadScene(0);
     Assert.Equal(new PlayerType[4], run.leaderboard);
+    Assert.Equal(0, playerKiller.GetComponent<AudioSource>().playCount);
   }
 }

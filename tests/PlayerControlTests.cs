@@ -40,7 +40,8 @@ public class PlayerControlTests : Scenes {
   [Fact]
   public void TheSoundPlaysOnItsEventForTagsThatPassTheListsWithCaseIgnored() {
     AudioSource open = Sound(NONE), listed = Sound(NONE, allowed: new[] { "", "Ball" }), once = Sound(NONE, true);
-    foreach (AudioSource audio in new[] { open, listed, once }) {
+    AudioSource empty = Sound(NONE, allowed: new string[0]);
+    foreach (AudioSource audio in new[] { open, listed, once, empty }) {
       Hit(audio, "bALL");
       Hit(audio, "Ball", "OnCollisionExit");
       Hit(audio, "Cup");
@@ -49,6 +50,7 @@ public class PlayerControlTests : Scenes {
     Assert.Equal(2, open.playCount);
     Assert.Equal(1, listed.playCount);
     Assert.Equal(1, once.playCount);
+    Assert.Equal(2, empty.playCount);
   }
 
   [Theory]
