@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class Obstacle : MonoBehaviour
 {
-    /// <summary>
-    /// Each physics step keeps only the x velocity, zeroing y and z drift from collisions.
-    /// </summary>
     Rigidbody rb;
     public float vel;
 
@@ -15,6 +12,9 @@ public class Obstacle : MonoBehaviour
       vel = rb.linearVelocity.x;
     }
 
+    /// <summary>
+    /// Each physics step keeps only the x velocity, zeroing y and z drift from collisions.
+    /// </summary>
     void FixedUpdate(){
         vel = rb.linearVelocity.x;
     
