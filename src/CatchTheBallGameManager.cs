@@ -28,19 +28,19 @@ public class CatchTheBallGameManager : MonoBehaviour
     /// </summary>
     private void onCollectedItem(Collector collector, Collectable collectable) {
         if(collectable != null) {
-            int playerPoints = 0;
+            int oldPoints = 0;
             // A missing entry leaves 0, so a player's first item takes them to 1.
-            this.playerPoints.TryGetValue(collectable.ownerPlayer, out playerPoints);
-            int newPoints = playerPoints + 1;
+            this.playerPoints.TryGetValue(collectable.ownerPlayer, out oldPoints);
+            int newPoints = oldPoints + 1;
             this.playerPoints[collectable.ownerPlayer] = newPoints;
 
             if(onPlayerPointsChanged != null) {
                 // Listeners get both the old and the new total.
-                onPlayerPointsChanged(collectable.ownerPlayer, playerPoints, newPoints);
+                onPlayerPointsChanged(collectable.ownerPlayer, oldPoints, newPoints);
             }
 
             if(playerPointsPanel != null) {
-                playerPointsPanel.changePlayerPoints(collectable.ownerPlayer, playerPoints, newPoints);
+                playerPointsPanel.changePlayerPoints(collectable.ownerPlayer, oldPoints, newPoints);
             }
         }
     }
